@@ -61,6 +61,9 @@ public class DatosTablero : MonoBehaviour
 			}
 		}
 
+		// The board seed is the one GameManager holds: random against the computer, and the sum of
+		// both players' seeds online.
+		semilla = GameManager.Instance.semilla;
 		RellenarGemasTablero ();
 
 	}

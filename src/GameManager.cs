@@ -233,6 +233,8 @@ public class GameManager : MonoBehaviour, RealTimeMultiplayerListener
             DatosAccionesMultijugador.MensajeNuevoRecibido("se conecta a la sala!!!");
             DatosAccionesMultijugador.t0Room = Time.realtimeSinceStartup;
 
+            // The match counts as lost until Ganar turns it into a win.
+            IniciarDatos.Instance.datos.derrotas++;
             GestionarXML scriptGX = IniciarDatos.Instance.GetComponent<GestionarXML>();
             scriptGX.guardarOk = true;
 

@@ -24,6 +24,8 @@ public class SinglePlayer : MonoBehaviour
         gmScript.IA_ok = true;
         gmScript.esMiTurnoOk = true;
         gmScript.semilla = UnityEngine.Random.Range(int.MinValue, int.MaxValue);
+        // The match counts as lost until Ganar turns it into a win.
+        IniciarDatos.Instance.datos.derrotas++;
         ChangeScene.LoadScene("JuegovsIA");
     }
 }

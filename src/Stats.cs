@@ -23,11 +23,12 @@ public class Stats : MonoBehaviour
     public int counter;
     public GameObject counterGO;
     public Text counterText;
-    /// <summary>
-    /// cantAux is shared by all the delayed Invoke calls below.
-    /// </summary>
     private bool turnoRepitiendoseOk;
     private int cantAux;
+    /// <summary>
+    /// The amounts of the delayed Invoke calls below, in the order they run.
+    /// </summary>
+    private System.Collections.Generic.Queue<int> cantidades = new System.Collections.Generic.Queue<int>();
 
     [Header("Defense")]
     public int defense;
@@ -104,26 +105,25 @@ public class Stats : MonoBehaviour
                 switch (datosTableroScript.vModificadorStatId[n])
                 {
                     case 0:
-                        cantAux = datosTableroScript.vModificadorStatCant[n];
+                        cantidades.Enqueue(datosTableroScript.vModificadorStatCant[n]);
                         // Each modifier is delayed n seconds so the effects play one after
-                        // another. cantAux is overwritten in the loop, so every delayed call reads
-                        // the last amount set.
+                        // another, each taking its own amount from cantidades.
                         Invoke("AplicarCounter", n);
                         break;
                     case 1:
-                        cantAux = datosTableroScript.vModificadorStatCant[n];
+                        cantidades.Enqueue(datosTableroScript.vModificadorStatCant[n]);
                         Invoke("AplicarDefense", n);
                         break;
                     case 2:
-                        cantAux = datosTableroScript.vModificadorStatCant[n];
+                        cantidades.Enqueue(datosTableroScript.vModificadorStatCant[n]);
                         Invoke("AplicarDanyo", n);
                         break;
                     case 3:
-                        cantAux = datosTableroScript.vModificadorStatCant[n];
+                        cantidades.Enqueue(datosTableroScript.vModificadorStatCant[n]);
                         Invoke("AplicarRage", n);
                         break;
                     case 4:
-                        cantAux = datosTableroScript.vModificadorStatCant[n];
+                        cantidades.Enqueue(datosTableroScript.vModificadorStatCant[n]);
                         Invoke("AplicarCuracion", n);
                         break;
                 }
@@ -175,6 +175,7 @@ public class Stats : MonoBehaviour
     }
     void AplicarCounter()
     {
+        cantAux = cantidades.Dequeue();
         DatosTablero datosTableroScript = GameObject.Find("Tablero").GetComponent<DatosTablero>();
 
         GameObject.Find("Sonidos").GetComponent<ReproducirSonido>().Sonido = sonido9;
@@ -192,6 +193,7 @@ public class Stats : MonoBehaviour
 
     void AplicarDefense()
     {
+        cantAux = cantidades.Dequeue();
         defense += cantAux;
 
         GameObject.Find("Sonidos").GetComponent<ReproducirSonido>().Sonido = sonido9;
@@ -212,6 +214,7 @@ public class Stats : MonoBehaviour
     }
     void AplicarDanyo()
     {
+        cantAux = cantidades.Dequeue();
         GameObject.Find("Sonidos").GetComponent<ReproducirSonido>().Sonido = sonido9;
         GameObject.Find("Sonidos").GetComponent<ReproducirSonido>().Reproducir();
 
@@ -248,19 +251,20 @@ public class Stats : MonoBehaviour
         if (vidaActual <= 0)
         {
             vidaActual = 0;
-            GameManager.Instance.Perder();
+            FinPartida(this);
             Debug.Log("PIERDES");
         }
         if (statsEnemigo.vidaActual <= 0)
         {
             statsEnemigo.vidaActual = 0;
-            GameManager.Instance.Ganar();
+            FinPartida(statsEnemigo);
             Debug.Log("GANAS");
         }
     }
 
     void AplicarRage()
     {
+        cantAux = cantidades.Dequeue();
         GameObject.Find("Sonidos").GetComponent<ReproducirSonido>().Sonido = sonido9;
         GameObject.Find("Sonidos").GetComponent<ReproducirSonido>().Reproducir();
 
@@ -301,20 +305,37 @@ public class Stats : MonoBehaviour
             if (vidaActual <= 0)
             {
                 vidaActual = 0;
-                GameManager.Instance.Perder();
+                FinPartida(this);
                 Debug.Log("PIERDES");
             }
             if (statsEnemigo.vidaActual <= 0)
             {
                 statsEnemigo.vidaActual = 0;
-                GameManager.Instance.Ganar();
+                FinPartida(statsEnemigo);
                 Debug.Log("GANAS");
             }
         }
     }
 
+    /// <summary>
+    /// The side whose life reached 0 loses: the match is lost when it is this player's own canvas,
+    /// and won when it is the enemy's.
+    /// </summary>
+    void FinPartida(Stats statsSinVida)
+    {
+        if (statsSinVida.gameObject.name == "Canvas Propio")
+        {
+            GameManager.Instance.Perder();
+        }
+        else
+        {
+            GameManager.Instance.Ganar();
+        }
+    }
+
     void AplicarCuracion()
     {
+        cantAux = cantidades.Dequeue();
         GameObject.Find("Sonidos").GetComponent<ReproducirSonido>().Sonido = sonido9;
         GameObject.Find("Sonidos").GetComponent<ReproducirSonido>().Reproducir();
 
