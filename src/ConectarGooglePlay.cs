@@ -123,6 +123,7 @@ public class ConectarGooglePlay : MonoBehaviour, RealTimeMultiplayerListener{
             
             DatosAccionesMultijugador.MensajeNuevoRecibido("entra en desclicar google play");
             PlayGamesPlatform.Instance.SignOut();
+            mSigningIn = false;
         } else {
             DatosAccionesMultijugador.MensajeNuevoRecibido("PG Instance is null!");
             Debug.Log("PG Instance is null!");
