@@ -106,13 +106,19 @@ public abstract class PruebaJuego : IDisposable
         Frames(3);
     }
 
-    /// <summary>An online match with the rival: the game waits, the rival joins, both send seeds.</summary>
+    /// <summary>An online match with the rival: the game waits, the rival joins, both send seeds
+    /// (the game's set to 7, so that the board is always the same).</summary>
     protected void PartidaOnline(int semillaRival)
     {
         Arrancar();
         Ejecutar("click Jugar");
+        if (Escena != "Juego")
+        {
+            Ejecutar("click Jugar");
+        }
         rival = new Rival();
         EsperarQue(() => Gm != null && Gm.IsRoomConnected() && rival.paquetes.Exists(p => p.StartsWith("A")));
+        Gm.semilla = 7;
         rival.Enviar("A" + semillaRival);
         EsperarQue(() => Gm.juegoGO.activeSelf);
         Frames(3);

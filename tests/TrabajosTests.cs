@@ -45,8 +45,13 @@ public class TrabajosTests : PruebaJuego
     {
         Arrancar();
         Assert.True(PlayGamesPlatform.Instance.IsAuthenticated());
+        GameObject.Find("Datos").GetComponent<GameManager>().CreateQuickGame();
+        rival = new Rival();
+        EsperarQue(() => rival.conectado);
         Ejecutar("click Desconectar");
         Assert.False(PlayGamesPlatform.Instance.IsAuthenticated());
+        Assert.False(PlayGamesPlatform.Instance.RealTime.IsRoomConnected());
+        EsperarQue(() => rival.desconectado);
         Ejecutar("click Jugar");
         Assert.True(PlayGamesPlatform.Instance.IsAuthenticated());
         Assert.Equal("MainMenu", Escena);
@@ -156,5 +161,166 @@ public class TrabajosTests : PruebaJuego
         EsperarQue(() => GameObject.FindWithTag("Movimiento") != null);
         Assert.NotEqual(antes, Tablero.gemasTablero);
         Assert.True(Gm.esMiTurnoOk);
+    }
+
+    [Fact]
+    public void J08_EfectosHastaVidaCeroDanLaVictoriaGuardanYDejanLaSala()
+    {
+        StringWriter registro = new StringWriter();
+        PartidaOnline(int.MinValue);
+        Console.SetError(registro);
+        Gm.statsEnemigo.vidaActual = 20;
+        Tablero.vModificadorStatId[0] = 2;
+        Tablero.vModificadorStatCant[0] = 20;
+        Gm.esMiTurnoOk = false;
+        EsperarQue(() => Gm.gameEndedOk);
+        Assert.True(Gm.canvasVictoriaGO.activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal("Ganar", GameObject.Find("Cubix").GetComponent<Animator>().lastTrigger);
+        Assert.Contains("[audio] Sonidos: sonido15", registro.ToString());
+        Assert.Equal(1, IniciarDatos.Instance.datos.victorias);
+        Assert.Equal(0, IniciarDatos.Instance.datos.derrotas);
+        Frames(1);
+        Assert.Contains("<victorias>1</victorias>", File.ReadAllText(Path.Combine(carpeta, "datos.xml")));
+        Segundos(0.9f);
+        Assert.False(rival.desconectado);
+        EsperarQue(() => rival.desconectado);
+    }
+
+    [Fact]
+    public void J09_SinMovimientosElTableroSeBaraja()
+    {
+        PartidaContraIA(7);
+        GameObject gemaAntes = GameObject.Find("00");
+        for (int i = 0; i < 8; i++)
+        {
+            for (int j = 0; j < 8; j++)
+            {
+                Tablero.gemasTablero[i, j] = (i + j) % 5;
+            }
+        }
+        Assert.Equal(0, Tablero.ContarUnionesPosibles(Tablero.gemasTablero));
+        Tablero.vModificadorStatId[0] = 0;
+        Tablero.vModificadorStatCant[0] = 50;
+        Gm.esMiTurnoOk = false;
+        EsperarQue(() => Tablero.ObtenerIndiceModificadores() == 0);
+        Frames(2);
+        Assert.NotEqual(0, Tablero.ContarUnionesPosibles(Tablero.gemasTablero));
+        Assert.True(gemaAntes == null);
+        Assert.NotNull(GameObject.Find("00"));
+    }
+
+    [Fact]
+    public void J10_TeclaAtrasYSalirDejanLaSalaYElRivalQueSeVaPierde()
+    {
+        PartidaOnline(int.MinValue);
+        Ejecutar("key escape");
+        Assert.True(GameObject.Find("Canvas Salir").activeSelf);
+        Ejecutar("click Abandonar");
+        Assert.Equal("MainMenu", Escena);
+        EsperarQue(() => rival.desconectado);
+        Ejecutar("key escape");
+        Assert.True(EngineHost.QuitRequested);
+
+        EngineHost.QuitRequested = false;
+        PartidaOnline(int.MinValue);
+        rival.cliente.LeaveRoom();
+        EsperarQue(() => Gm.gameEndedOk);
+        Assert.True(Gm.canvasVictoriaGO.activeSelf);
+    }
+
+    [Fact]
+    public void J11_PausaEsperaDelBotonPanelURLYEscenaPorNombre()
+    {
+        Arrancar();
+        Ejecutar("click Opciones");
+        Assert.True(GameObject.Find("Panel Opciones").activeSelf);
+        Ejecutar("click Opciones");
+        Assert.Null(GameObject.Find("Panel Opciones"));
+        StringWriter salida = new StringWriter();
+        Console.SetOut(salida);
+        Ejecutar("click Web");
+        Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+        Assert.Contains("OpenURL: https://www.example.com/gemas", salida.ToString());
+
+        PartidaContraIA(7);
+        Button pausar = GameObject.Find("Pausar").GetComponent<Button>();
+        Image espera = GameObject.Find("Espera Pausar").GetComponent<Image>();
+        Assert.False(pausar.enabled);
+        Segundos(1.5f);
+        Assert.InRange(espera.fillAmount, 0.4f, 0.6f);
+        Segundos(1.6f);
+        Assert.True(pausar.enabled);
+        Ejecutar("click Pausar");
+        Assert.Equal(0f, Time.timeScale);
+        Ejecutar("click Reanudar");
+        Assert.Equal(1f, Time.timeScale);
+
+        Gm.Ganar();
+        Ejecutar("click Menu");
+        Assert.Equal("MainMenu", Escena);
+    }
+
+    [Fact]
+    public void J12_LaTablaDeIdiomasSeLeeDelCSV()
+    {
+        Arrancar();
+        string[,] textos = GameObject.Find("Idiomas").GetComponent<MultiLanguage>().mTextos;
+        Assert.Equal(2, textos.GetLength(0));
+        Assert.Equal(7, textos.GetLength(1));
+        Assert.Equal("Jugar", textos[0, 0]);
+        Assert.Equal("Searching opponent", textos[1, 3]);
+        Assert.Equal("Leave the match?\nIt counts as a defeat", textos[1, 6]);
+    }
+
+    [Fact]
+    public void J13_ElPanelSeAjustaAlAspectoDeLaPantalla()
+    {
+        Screen.width = 1920;
+        Screen.height = 1080;
+        Arrancar();
+        Transform panel = GameObject.Find("Panel Menu").transform;
+        Assert.Equal(0.9f, panel.localScale.y, 4);
+        Assert.Equal(1f, panel.localScale.x);
+        Assert.Equal(54f, panel.localPosition.y, 2);
+    }
+
+    [Fact]
+    public void J14_ElRegistroDeMensajesGuardaUnos400Caracteres()
+    {
+        Arrancar();
+        for (int i = 0; i < 100; i++)
+        {
+            DatosAccionesMultijugador.MensajeNuevoRecibido("mensaje numero " + i);
+        }
+        string texto = GameObject.Find("Mensaje Multiplayer").GetComponent<Text>().text;
+        Assert.InRange(texto.Length, 380, 420);
+        Assert.EndsWith("\nmensaje numero 99", texto);
+    }
+
+    [Fact]
+    public void J15_UnPuntoDelMundoSeLlevaAlCanvas()
+    {
+        PartidaContraIA(7);
+        Canvas canvas = GameObject.Find("Canvas Propio").GetComponent<Canvas>();
+        Vector2 centro = canvas.WorldToCanvas(new Vector3(3.5f, 3.5f, 0f));
+        Vector2 borde = canvas.WorldToCanvas(new Vector3(11.5f, -1.5f, 0f));
+        Assert.Equal(0f, centro.x, 3);
+        Assert.Equal(0f, centro.y, 3);
+        Assert.Equal(640f, borde.x, 3);
+        Assert.Equal(-400f, borde.y, 3);
+    }
+
+    [Fact]
+    public void J16_SoloLaInvitacionConAutoAceptarEntraEnLaSala()
+    {
+        Arrancar();
+        rival = new Rival();
+        Frames(5);
+        PlayGamesPlatform.Instance.Configuration.InvitationDelegate(new Invitation(puerto.ToString()), false);
+        Frames(20);
+        Assert.False(rival.conectado);
+        PlayGamesPlatform.Instance.Configuration.InvitationDelegate(new Invitation(puerto.ToString()), true);
+        EsperarQue(() => rival.conectado && PlayGamesPlatform.Instance.RealTime.IsRoomConnected());
     }
 }
