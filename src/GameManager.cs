@@ -462,7 +462,7 @@ public class GameManager : MonoBehaviour, RealTimeMultiplayerListener
                 // Needs at least one name character before "/". Example: "B12/xyz" gives the name
                 // "12" and the data "xyz".
                 int separadorPalabraHasta = packetRec.IndexOf("/");
-                if (separadorPalabraHasta < 1)
+                if (separadorPalabraHasta < 2)
                 {
                     break;
                 }

@@ -1,0 +1,239 @@
+using System;
+using System.IO;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The rules that the jobs rest on.</summary>
+public class ReglasTests : PruebaJuego
+{
+    private static int[,] TableroVacio()
+    {
+        int[,] tablero = new int[8, 8];
+        for (int i = 0; i < 8; i++)
+        {
+            for (int j = 0; j < 8; j++)
+            {
+                tablero[i, j] = -1;
+            }
+        }
+        return tablero;
+    }
+
+    [Fact]
+    public void UnionesDe3_4y5EnAmbasDirecciones()
+    {
+        DatosTablero datos = new GameObject("Prueba").AddComponent<DatosTablero>();
+        int[,] tablero = TableroVacio();
+        for (int k = 0; k < 3; k++)
+        {
+            tablero[0, k] = 1;
+        }
+        for (int k = 2; k < 6; k++)
+        {
+            tablero[k, 4] = 2;
+        }
+        for (int k = 0; k < 5; k++)
+        {
+            tablero[k, 7] = 3;
+        }
+        tablero[7, 0] = tablero[7, 1] = 4;
+        tablero[7, 3] = 4;
+
+        ResultadosGemasTablero resultado = datos.ComprobarUnionesTablero(tablero);
+
+        Assert.True(resultado.resultado_ok);
+        Assert.Equal(new[] { 1, -1 }, resultado.uniones3[..2]);
+        Assert.Equal(new[] { 2, -1 }, resultado.uniones4[..2]);
+        Assert.Equal(new[] { 3, -1 }, resultado.uniones5[..2]);
+        int marcadas = 0;
+        for (int i = 0; i < 8; i++)
+        {
+            for (int j = 0; j < 8; j++)
+            {
+                if (resultado.gemasTablero[i, j] > -1)
+                {
+                    Assert.Equal(tablero[i, j], resultado.gemasTablero[i, j]);
+                    marcadas++;
+                }
+            }
+        }
+        Assert.Equal(12, marcadas);
+        Assert.False(datos.ComprobarUnionesTablero(TableroVacio()).resultado_ok);
+    }
+
+    [Fact]
+    public void CadaColorYLongitudDaSuModificadorYSolo4oMasRepiten()
+    {
+        PartidaContraIA(7);
+        DatosTablero datos = Tablero;
+        datos.gemasTablero = TableroVacio();
+        for (int k = 0; k < 3; k++)
+        {
+            datos.gemasTablero[0, k] = 4;
+        }
+        datos.RealizarUniones();
+        Assert.Equal(new[] { 4, -1 }, datos.vModificadorStatId[..2]);
+        Assert.Equal(20, datos.vModificadorStatCant[0]);
+        Assert.False(datos.repiteTurnoOk);
+
+        datos.ResetearModificadores();
+        datos.gemasTablero = TableroVacio();
+        for (int k = 0; k < 5; k++)
+        {
+            datos.gemasTablero[2, k] = 0;
+            datos.gemasTablero[k, 7] = 2;
+        }
+        for (int k = 0; k < 4; k++)
+        {
+            datos.gemasTablero[k + 3, 5] = 1;
+            datos.gemasTablero[7, k] = 3;
+        }
+        datos.RealizarUniones();
+        Assert.Equal(new[] { 3, 1, 0, 2, -1 }, datos.vModificadorStatId[..5]);
+        Assert.Equal(new[] { 30, 75, 100, 40 }, datos.vModificadorStatCant[..4]);
+        Assert.True(datos.repiteTurnoOk);
+        Assert.Equal(-1, datos.gemasTablero[2, 0]);
+    }
+
+    [Fact]
+    public void DanyoConDefensaYCounterRabiaAlMaximoCuracionTopeYTurnoExtra()
+    {
+        PartidaContraIA(7);
+        Stats propio = Gm.statsPropios, enemigo = Gm.statsEnemigo;
+        propio.vidaActual = 290;
+        propio.rageActual = 90;
+        enemigo.defense = 20;
+        enemigo.counter = 50;
+        int[] ids = { 4, 2, 3 }, cantidades = { 20, 30, 20 };
+        ids.CopyTo(Tablero.vModificadorStatId, 0);
+        cantidades.CopyTo(Tablero.vModificadorStatCant, 0);
+        Tablero.repiteTurnoOk = true;
+        Gm.esMiTurnoOk = false;
+
+        propio.AplicarStats();
+        Assert.True(Gm.esMiTurnoOk);
+        Segundos(0.1f);
+        Assert.Equal(300, propio.vidaActual);
+        Segundos(1f);
+        Assert.Equal(300 - 30 * 80 / 100, enemigo.vidaActual);
+        Assert.Equal(300 - 15, propio.vidaActual);
+        Segundos(1f);
+        Assert.Equal(0, propio.rageActual);
+        Assert.Equal(276 - 80, enemigo.vidaActual);
+        Assert.Equal(285 - 50, propio.vidaActual);
+    }
+
+    [Fact]
+    public void SinTurnoExtraSeQuitanCounterYDefensaDelRival()
+    {
+        PartidaContraIA(7);
+        Gm.IA_ok = false;
+        Gm.statsEnemigo.defense = 20;
+        Gm.statsEnemigo.counter = 50;
+        int[] cantidades = { 20, 30, 75 };
+        for (int n = 0; n < cantidades.Length; n++)
+        {
+            Tablero.vModificadorStatId[n] = 1;
+            Tablero.vModificadorStatCant[n] = cantidades[n];
+        }
+        Gm.esMiTurnoOk = false;
+        Gm.statsPropios.AplicarStats();
+        Assert.Equal(0, Gm.statsEnemigo.defense + Gm.statsEnemigo.counter);
+        Assert.False(Gm.esMiTurnoOk);
+        Segundos(1.1f);
+        Assert.Equal(50, Gm.statsPropios.defense);
+        Segundos(1f);
+        Assert.Equal(100, Gm.statsPropios.defense);
+    }
+
+    [Fact]
+    public void ElDanyoDelRivalQueDejaSinVidaEsDerrotaYSinSonidoNoSuena()
+    {
+        StringWriter registro = new StringWriter();
+        PartidaContraIA(7);
+        Console.SetError(registro);
+        IniciarDatos.Instance.datos.sonidoActivadoOk = false;
+        Gm.statsPropios.vidaActual = 10;
+        Tablero.vModificadorStatId[0] = 2;
+        Tablero.vModificadorStatCant[0] = 20;
+        Gm.statsEnemigo.AplicarStats();
+        Segundos(0.1f);
+        Assert.True(Gm.canvasDerrotaGO.activeSelf);
+        Assert.False(Gm.canvasVictoriaGO.activeSelf);
+        Assert.Equal("Perder", GameObject.Find("Cubix").GetComponent<Animator>().lastTrigger);
+        Assert.Equal(1, IniciarDatos.Instance.datos.derrotas);
+        Assert.Equal(0, IniciarDatos.Instance.datos.victorias);
+        Assert.DoesNotContain("[audio]", registro.ToString());
+    }
+
+    [Fact]
+    public void ConexionPerdidaMuestraLaDerrota()
+    {
+        PartidaContraIA(7);
+        Gm.ConexionPerdida();
+        Assert.True(Gm.canvasDerrotaGO.activeSelf);
+        Assert.False(Gm.botonSalirGO.activeSelf);
+        Assert.True(Gm.gameEndedOk);
+        Assert.Equal(0f, Time.timeScale);
+    }
+
+    [Fact]
+    public void PaquetesDeSemillaYDeMovimiento()
+    {
+        Arrancar();
+        Ejecutar("click Jugar");
+        GameManager gm = Gm;
+        Action<string> recibir = p => gm.OnRealTimeMessageReceived(true, "rival", Encoding.UTF8.GetBytes(p));
+        EnviarSemilla.empezarOk = true;
+        recibir("Ax");
+        recibir("");
+        Assert.True(EnviarSemilla.empezarOk);
+        Assert.False(gm.juegoGO.activeSelf);
+
+        gm.semilla = 5;
+        recibir("A6");
+        Assert.False(gm.esMiTurnoOk);
+        Assert.Equal(11, gm.semilla);
+        Assert.False(EnviarSemilla.empezarOk);
+        Assert.True(gm.juegoGO.activeSelf);
+        gm.semilla = int.MaxValue;
+        recibir("A" + int.MaxValue);
+        Assert.True(gm.esMiTurnoOk);
+        Assert.Equal(-2, gm.semilla);
+
+        Frames(3);
+        int[,] antes = Copia(Tablero.gemasTablero);
+        recibir("B/01");
+        recibir("B00");
+        Frames(1);
+        Assert.Null(GameObject.FindWithTag("Movimiento"));
+        Assert.Equal(antes, Tablero.gemasTablero);
+    }
+
+    [Fact]
+    public void LaEsperaOnlineSubeHasta50SinInformeYElInformeLaLleva()
+    {
+        System.Net.Sockets.TcpListener mudo = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, puerto);
+        mudo.Start();
+        try
+        {
+            Arrancar();
+            Ejecutar("click Jugar");
+            UnityEngine.UI.Text porcentaje = Gm.porcentajeCargadoGO.GetComponent<UnityEngine.UI.Text>();
+            Segundos(3f);
+            Assert.Equal("30 %", porcentaje.text);
+            Segundos(3f);
+            Assert.Equal(0.5f, Gm.barraCargandoGO.fillAmount, 3);
+            Assert.Equal("Conectando", Gm.estadoCargando.text);
+            Gm.OnRoomSetupProgress(30f);
+            Segundos(3f);
+            Assert.Equal("99 %", porcentaje.text);
+            Assert.Equal("Searching opponent", Gm.estadoCargando.text);
+        }
+        finally
+        {
+            mudo.Stop();
+        }
+    }
+}
