@@ -73,7 +73,10 @@ namespace GooglePlayGames.BasicApi.Multiplayer
         private void Join(int port, RealTimeMultiplayerListener listener)
         {
             GameThread.Ensure();
-            LeaveRoom();
+            if (room != null)
+            {
+                room.Leave(false);
+            }
             room = new LoopbackRoom(PlayGamesPlatform.PlayerName, port, listener);
         }
 
@@ -90,7 +93,7 @@ namespace GooglePlayGames.BasicApi.Multiplayer
         {
             if (room != null)
             {
-                room.Leave();
+                room.Leave(true);
                 room = null;
             }
         }
@@ -264,7 +267,8 @@ namespace GooglePlayGames.BasicApi.Multiplayer
             }
         }
 
-        internal void Leave()
+        /// <summary>Tells the peer, closes the socket and, when asked, calls OnLeftRoom.</summary>
+        internal void Leave(bool notify)
         {
             bool wasConnected = connected;
             closed = true;
@@ -287,7 +291,10 @@ namespace GooglePlayGames.BasicApi.Multiplayer
             {
                 waiting.Stop();
             }
-            GameThread.Post(() => listener.OnLeftRoom());
+            if (notify)
+            {
+                GameThread.Post(() => listener.OnLeftRoom());
+            }
         }
     }
 }
