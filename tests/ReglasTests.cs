@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 using Xunit;
@@ -235,5 +236,29 @@ public class ReglasTests : PruebaJuego
         {
             mudo.Stop();
         }
+    }
+
+    [Fact]
+    public void UnaPartidaEnteraDejaCadaGemaEnSuCasillaTrasCadaCascada()
+    {
+        PartidaContraIA(12345);
+        for (int t = 0; t < 40000 && !Gm.gameEndedOk; t++)
+        {
+            Transform tablero = GameObject.Find("Tablero").transform;
+            GameObject[] gemas = Enumerable.Range(0, tablero.childCount).Select(k => tablero.GetChild(k).gameObject).ToArray();
+            if (Gm.esMiTurnoOk && Tablero.tiempoEspera_Ok && Tablero.ObtenerIndiceModificadores() == 0
+                && gemas.All(g => g.GetComponent<MoverGema>() == null && g.GetComponent<GemaCayendo>() == null))
+            {
+                Assert.Equal(64, gemas.Length);
+                foreach (GameObject gema in gemas)
+                {
+                    Assert.Equal(gema.name, gema.transform.position.x + "" + gema.transform.position.y);
+                }
+                Assert.DoesNotContain(-1, Tablero.gemasTablero.Cast<int>());
+                JugarUnion();
+            }
+            Frames(1);
+        }
+        Assert.True(Gm.gameEndedOk);
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in of the rest of the Unity engine that the game's scripts call: maths, time, random,
-// input, screen, camera and ray casts, and the device parts that only record (audio, animation,
-// physics forces, Android calls, URLs). Plain and deterministic: no renderer, no physics engine.
+// input, screen, camera and ray casts, plain moving bodies, and the device parts that only record
+// (audio, animation, Android calls, URLs). Plain and deterministic: no renderer, no physics engine.
 using System;
 using System.IO;
 using System.Linq;
@@ -207,12 +207,29 @@ namespace UnityEngine
         public void SetTrigger(string name) { lastTrigger = name; }
     }
 
-    /// <summary>Records the force only: there is no physics engine.</summary>
+    /// <summary>A plain moving body, not a physics engine: a force sets it moving, gravity pulls it
+    /// down each fixed step, nothing collides.</summary>
     public class Rigidbody : Component
     {
-        public float lastExplosionForce;
+        internal Vector3 velocity;
 
-        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) { lastExplosionForce = explosionForce; }
+        /// <summary>A push away from the explosion, for one fixed step, weaker further out.</summary>
+        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
+        {
+            Vector3 d = transform.position - explosionPosition;
+            float length = (float)Math.Sqrt(d.x * d.x + d.y * d.y + d.z * d.z);
+            if (length <= explosionRadius)
+            {
+                Vector3 direction = length > 0f ? (1f / length) * d : new Vector3(0f, 1f, 0f);
+                velocity = velocity + (explosionForce * (1f - length / explosionRadius) * EngineHost.FrameStep) * direction;
+            }
+        }
+
+        internal void Step(float dt)
+        {
+            transform.position = transform.position + dt * velocity;
+            velocity = velocity + new Vector3(0f, -9.81f * dt, 0f);
+        }
     }
 
     /// <summary>A unit box around its object's position, scaled with it.</summary>

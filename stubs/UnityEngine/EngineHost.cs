@@ -18,6 +18,7 @@ namespace UnityEngine
         private static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
         private static readonly List<GameObject> objects = new List<GameObject>();
         private static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+        private static readonly List<Rigidbody> bodies = new List<Rigidbody>();
         private static readonly List<(Object target, float due)> destroys = new List<(Object, float)>();
         private static readonly List<(MonoBehaviour target, MethodInfo method, float due, long order)> invokes = new List<(MonoBehaviour, MethodInfo, float, long)>();
         private static long invokeOrder;
@@ -49,6 +50,7 @@ namespace UnityEngine
                 g.asset = true;
                 objects.Remove(g);
                 behaviours.RemoveAll(b => b.gameObject == g);
+                bodies.RemoveAll(b => b.gameObject == g);
             }
             return go;
         }
@@ -68,6 +70,7 @@ namespace UnityEngine
             }
             objects.Clear();
             behaviours.Clear();
+            bodies.Clear();
             destroys.Clear();
             invokes.Clear();
             pendingAwake.Clear();
@@ -103,6 +106,13 @@ namespace UnityEngine
             if (Time.timeScale > 0f)
             {
                 RunPhase(FixedUpdateCallback);
+                foreach (Rigidbody body in bodies.ToArray())
+                {
+                    if (!body.destroyed && body.gameObject.activeInHierarchy)
+                    {
+                        body.Step(FrameStep * Time.timeScale);
+                    }
+                }
             }
             RunPhase(UpdateCallback);
 
@@ -158,6 +168,7 @@ namespace UnityEngine
             }
             objects.RemoveAll(g => g.destroyed);
             behaviours.RemoveAll(b => b.destroyed);
+            bodies.RemoveAll(b => b.destroyed);
         }
 
         private static void ProcessDestroys()
@@ -208,6 +219,10 @@ namespace UnityEngine
             if (c is MonoBehaviour b && !c.gameObject.asset)
             {
                 behaviours.Add(b);
+            }
+            if (c is Rigidbody r && !c.gameObject.asset)
+            {
+                bodies.Add(r);
             }
             if (building == 0 && !c.gameObject.asset && c.gameObject.activeInHierarchy)
             {
@@ -317,6 +332,7 @@ namespace UnityEngine
         {
             if (!(target is null))
             {
+                target.markedForDestroy = true;
                 destroys.Add((target, Time.scaledTime + delay));
             }
         }
@@ -407,7 +423,8 @@ namespace UnityEngine
             return FindObjects(match).FirstOrDefault();
         }
 
-        /// <summary>Active scene objects, newest first.</summary>
+        /// <summary>Active scene objects, newest first; those already told to go at the end of a
+        /// frame come last, so that of two objects with one name the one that stays is found.</summary>
         internal static List<GameObject> FindObjects(Func<GameObject, bool> match)
         {
             List<GameObject> found = new List<GameObject>();
@@ -419,7 +436,7 @@ namespace UnityEngine
                     found.Add(go);
                 }
             }
-            return found;
+            return found.OrderBy(go => go.markedForDestroy).ToList();
         }
     }
 }

@@ -9,6 +9,7 @@ namespace UnityEngine
     public class Object
     {
         internal bool destroyed;
+        internal bool markedForDestroy;
 
         public virtual string name { get; set; }
 
