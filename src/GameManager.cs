@@ -429,6 +429,12 @@ public class GameManager : MonoBehaviour, RealTimeMultiplayerListener
             case "A":
                 
                 DatosAccionesMultijugador.MensajeNuevoRecibido("paquete A");
+                // The peer keeps sending its seed until it has ours, so once one seed has been taken
+                // the repeats are ignored.
+                if (!EnviarSemilla.empezarOk)
+                {
+                    break;
+                }
                 // A seed that does not parse is ignored, and seed sending keeps going.
                 if (!int.TryParse(packetRec.Substring(1), out semillaRec))
                 {

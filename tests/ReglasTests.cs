@@ -198,6 +198,9 @@ public class ReglasTests : PruebaJuego
         Assert.Equal(11, gm.semilla);
         Assert.False(EnviarSemilla.empezarOk);
         Assert.True(gm.juegoGO.activeSelf);
+        recibir("A6");
+        Assert.Equal(11, gm.semilla);
+        EnviarSemilla.empezarOk = true;
         gm.semilla = int.MaxValue;
         recibir("A" + int.MaxValue);
         Assert.True(gm.esMiTurnoOk);
