@@ -234,11 +234,14 @@ namespace UnityEngine
         {
             c.awoken = true;
             Call(c, AwakeCallback);
-            if (!(c is Behaviour b) || b.enabled)
+            if (IsEnabled(c))
             {
                 Call(c, OnEnableCallback);
             }
         }
+
+        /// <summary>Components that can't be disabled count as enabled.</summary>
+        private static bool IsEnabled(Component c) { return !(c is Behaviour b) || b.enabled; }
 
         private static void BeginBuild() { building++; }
 
@@ -277,7 +280,7 @@ namespace UnityEngine
                 {
                     Wake(c);
                 }
-                else if (c.awoken && (!(c is Behaviour b) || b.enabled))
+                else if (c.awoken && IsEnabled(c))
                 {
                     Call(c, active ? OnEnableCallback : OnDisableCallback);
                 }
@@ -365,7 +368,7 @@ namespace UnityEngine
 
         private static void DestroyComponent(Component c)
         {
-            if (c.awoken && (!(c is Behaviour b) || b.enabled) && c.gameObject.activeInHierarchy)
+            if (c.awoken && IsEnabled(c) && c.gameObject.activeInHierarchy)
             {
                 Call(c, OnDisableCallback);
             }

@@ -191,14 +191,13 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
 
-        internal Component CloneFor(GameObject owner)
+        internal void CloneFor(GameObject owner)
         {
             Component c = (Component)MemberwiseClone();
             c.awoken = false;
             c.started = false;
             c.destroyed = false;
             owner.Attach(c);
-            return c;
         }
     }
 
