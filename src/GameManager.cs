@@ -238,7 +238,8 @@ public class GameManager : MonoBehaviour, RealTimeMultiplayerListener
             GestionarXML scriptGX = IniciarDatos.Instance.GetComponent<GestionarXML>();
             scriptGX.guardarOk = true;
 
-            // Seed exchange starts only once the room is connected. Receiving packet "A" stops it.
+            // Seed exchange starts only once the room is connected. Receiving packet "A" stops the
+            // resending, after one last reliable send of our seed.
             EnviarSemilla.ultimoTiempoEnviado =  Time.realtimeSinceStartup;
             EnviarSemilla.empezarOk = true;
         }
@@ -429,8 +430,8 @@ public class GameManager : MonoBehaviour, RealTimeMultiplayerListener
             case "A":
                 
                 DatosAccionesMultijugador.MensajeNuevoRecibido("paquete A");
-                // The peer keeps sending its seed until it has ours, so once one seed has been taken
-                // the repeats are ignored.
+                // The peer keeps sending its seed until it has ours, and sends it once more when it
+                // takes ours, so once one seed has been taken the repeats are ignored.
                 if (!EnviarSemilla.empezarOk)
                 {
                     break;
@@ -440,8 +441,10 @@ public class GameManager : MonoBehaviour, RealTimeMultiplayerListener
                 {
                     break;
                 }
-                // Stops resending our seed once the peer's seed has arrived.
+                // Stops resending our seed once the peer's seed has arrived, and sends it once more,
+                // reliably, so the peer gets it even when this side had not sent it yet.
                 EnviarSemilla.empezarOk = false;
+                EnviarPaquete("A" + semilla, true);
                 // The higher or equal seed moves first.
                 if (semilla >= semillaRec)
                 {

@@ -216,6 +216,25 @@ public class ReglasTests : PruebaJuego
     }
 
     [Fact]
+    public void LaSemillaDelRivalAntesDelPrimerEnvioPropioRecibeLaNuestraUnaVez()
+    {
+        Arrancar();
+        Ejecutar("click Jugar");
+        rival = new Rival();
+        EsperarQue(() => Gm.IsRoomConnected());
+        Gm.semilla = 7;
+        rival.Enviar("A8");
+        System.Threading.Thread.Sleep(200);
+        EsperarQue(() => Gm.juegoGO.activeSelf && rival.paquetes.Count > 0);
+        Segundos(0.5f);
+        System.Threading.Thread.Sleep(200);
+        Frames(1);
+        Assert.Equal(new[] { "A7" }, rival.paquetes);
+        Assert.False(Gm.esMiTurnoOk);
+        Assert.Equal(15, Tablero.semilla);
+    }
+
+    [Fact]
     public void LaEsperaOnlineSubeHasta50SinInformeYElInformeLaLleva()
     {
         System.Net.Sockets.TcpListener mudo = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, puerto);
