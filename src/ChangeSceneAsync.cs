@@ -46,7 +46,7 @@ public class ChangeSceneAsync : MonoBehaviour {
             // progress runs from 0 to 1, and Unity holds it at 0.9 while the scene awaits
             // activation.
             barraCargado.GetComponent<Image>().fillAmount = asyncOp.progress;
-            barraCargado.GetComponentInChildren<Text>().text = RecortarDecimales((asyncOp.progress * 100f).ToString(), 0) + " %";
+            barraCargado.GetComponentInChildren<Text>().text = RecortarDecimales((asyncOp.progress * 100f).ToString(System.Globalization.CultureInfo.InvariantCulture), 0) + " %";
         }
         //--------------
 

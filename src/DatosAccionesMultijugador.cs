@@ -44,12 +44,12 @@ public class DatosAccionesMultijugador : MonoBehaviour {
     public static void MensajeNuevoRecibido(string mensaje)
     {
         mensajerec = GameObject.Find("Mensaje Multiplayer").GetComponent<Text>();
-        // At 400 or more characters, drops as many leading characters as the new line adds. For
-        // example, with 400 chars and "hola", 5 are removed and 5 are appended, so the length
-        // stays 400.
+        // At 400 or more characters, drops as many leading characters as the new line adds, or all
+        // of them when the new line is longer. For example, with 400 chars and "hola", 5 are
+        // removed and 5 are appended, so the length stays 400.
         if (mensajerec.text.Length >= 400)
         {
-            mensajerec.text = mensajerec.text.Substring(("\n" + mensaje).Length);
+            mensajerec.text = mensajerec.text.Substring(System.Math.Min(("\n" + mensaje).Length, mensajerec.text.Length));
         }
         mensajerec.text = mensajerec.text + "\n" + mensaje;
     }

@@ -106,6 +106,7 @@ public class DatosTablero : MonoBehaviour
 		// scan happens once.
 		if (semilla == 556) {
 			ResultadosGemasTablero res1 = ComprobarUnionesTablero (gemasTablero);
+			Destroy (res1);
 			semilla = 1002;
 		} 
 

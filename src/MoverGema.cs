@@ -162,6 +162,11 @@ public class MoverGema : MonoBehaviour
 
     void OnDestroy()
     {
-        gameObject.tag = "Untagged";
+        // A swap without unions hands the tag on to the return mover added above, so only that one
+        // clears it.
+        if (creaUniones_ok || estaVolviendo_ok)
+        {
+            gameObject.tag = "Untagged";
+        }
     }
 }

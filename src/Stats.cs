@@ -147,9 +147,9 @@ public class Stats : MonoBehaviour
             }
             else
             {
-                statsEnemigo.counter = 0;
-                statsEnemigo.defense = 0;
-                Debug.Log("REINICIANDO STATSS!!!!");
+                // The rival's counter and defence end once they have served this turn's delayed
+                // effects, the last of which runs at numModificadores - 1 seconds.
+                statsEnemigo.Invoke("ReiniciarCounterDefense", numModificadores - 1);
             }
 
 
@@ -173,6 +173,13 @@ public class Stats : MonoBehaviour
             datosTableroScript.ComprobarReinicioTablero();
         }
     }
+    void ReiniciarCounterDefense()
+    {
+        counter = 0;
+        defense = 0;
+        Debug.Log("REINICIANDO STATSS!!!!");
+    }
+
     void AplicarCounter()
     {
         cantAux = cantidades.Dequeue();

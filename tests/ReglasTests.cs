@@ -126,37 +126,41 @@ public class ReglasTests : PruebaJuego
     }
 
     [Fact]
-    public void SinTurnoExtraSeQuitanCounterYDefensaDelRival()
+    public void SinTurnoExtraElCounterYLaDefensaDelRivalSirvenYLuegoSeQuitan()
     {
         PartidaContraIA(7);
         Gm.IA_ok = false;
         Gm.statsEnemigo.defense = 20;
         Gm.statsEnemigo.counter = 50;
-        int[] cantidades = { 20, 30, 75 };
-        for (int n = 0; n < cantidades.Length; n++)
-        {
-            Tablero.vModificadorStatId[n] = 1;
-            Tablero.vModificadorStatCant[n] = cantidades[n];
-        }
+        int[] ids = { 2, 1, 1 }, cantidades = { 30, 30, 75 };
+        ids.CopyTo(Tablero.vModificadorStatId, 0);
+        cantidades.CopyTo(Tablero.vModificadorStatCant, 0);
         Gm.esMiTurnoOk = false;
         Gm.statsPropios.AplicarStats();
-        Assert.Equal(0, Gm.statsEnemigo.defense + Gm.statsEnemigo.counter);
         Assert.False(Gm.esMiTurnoOk);
-        Segundos(1.1f);
-        Assert.Equal(50, Gm.statsPropios.defense);
+        Segundos(0.1f);
+        Assert.Equal(300 - 30 * 80 / 100, Gm.statsEnemigo.vidaActual);
+        Assert.Equal(300 - 15, Gm.statsPropios.vidaActual);
+        Segundos(1f);
+        Assert.Equal(30, Gm.statsPropios.defense);
+        Assert.Equal(70, Gm.statsEnemigo.defense + Gm.statsEnemigo.counter);
         Segundos(1f);
         Assert.Equal(100, Gm.statsPropios.defense);
+        Assert.Equal(0, Gm.statsEnemigo.defense + Gm.statsEnemigo.counter);
     }
 
-    [Fact]
-    public void ElDanyoDelRivalQueDejaSinVidaEsDerrotaYSinSonidoNoSuena()
+    [Theory]
+    [InlineData(2)]
+    [InlineData(3)]
+    public void ElDanyoOLaRabiaDelRivalQueDejanSinVidaSonDerrotaYSinSonidoNoSuena(int modificador)
     {
         StringWriter registro = new StringWriter();
         PartidaContraIA(7);
         Console.SetError(registro);
         IniciarDatos.Instance.datos.sonidoActivadoOk = false;
         Gm.statsPropios.vidaActual = 10;
-        Tablero.vModificadorStatId[0] = 2;
+        Gm.statsEnemigo.rageActual = 90;
+        Tablero.vModificadorStatId[0] = modificador;
         Tablero.vModificadorStatCant[0] = 20;
         Gm.statsEnemigo.AplicarStats();
         Segundos(0.1f);
@@ -222,6 +226,8 @@ public class ReglasTests : PruebaJuego
         Ejecutar("click Jugar");
         rival = new Rival();
         EsperarQue(() => Gm.IsRoomConnected());
+        // Without frames, so the game sends nothing meanwhile: the rival's send needs its own side up.
+        System.Threading.SpinWait.SpinUntil(() => rival.cliente.IsRoomConnected(), 2000);
         Gm.semilla = 7;
         rival.Enviar("A8");
         System.Threading.Thread.Sleep(200);
