@@ -11,7 +11,7 @@ using Xunit;
 public class TrabajosTests : PruebaJuego
 {
     [Fact]
-    public void J01_ArranqueCargaElMenuConservaDatosYMusicaYLeeYEscribeLosDatos()
+    public void ArranqueCargaElMenuConservaDatosYMusicaYLeeYEscribeLosDatos()
     {
         Directory.CreateDirectory(carpeta);
         File.WriteAllText(Path.Combine(carpeta, "datos.xml"),
@@ -41,7 +41,7 @@ public class TrabajosTests : PruebaJuego
     }
 
     [Fact]
-    public void J02_InicioSilenciosoDesconectarYJugarAbreJuego()
+    public void InicioSilenciosoDesconectarYJugarAbreJuego()
     {
         Arrancar();
         Assert.True(PlayGamesPlatform.Instance.IsAuthenticated());
@@ -60,7 +60,7 @@ public class TrabajosTests : PruebaJuego
     }
 
     [Fact]
-    public void J03_ContraLaIAElJugadorEmpiezaYLaIAContestaTrasSusEfectos()
+    public void ContraLaIAElJugadorEmpiezaYLaIAContestaTrasSusEfectos()
     {
         PartidaContraIA(7);
         Assert.True(Gm.IA_ok);
@@ -75,7 +75,7 @@ public class TrabajosTests : PruebaJuego
     }
 
     [Fact]
-    public void J04_OnlineProgresoSemillasYMismoTablero()
+    public void OnlineProgresoSemillasYMismoTablero()
     {
         Arrancar();
         Ejecutar("click Jugar");
@@ -95,7 +95,7 @@ public class TrabajosTests : PruebaJuego
     }
 
     [Fact]
-    public void J05_TableroDeLaSemillaMostradoSinUniones()
+    public void TableroDeLaSemillaMostradoSinUniones()
     {
         PartidaContraIA(1234);
         int[,] primero = Copia(Tablero.gemasTablero);
@@ -109,7 +109,7 @@ public class TrabajosTests : PruebaJuego
     }
 
     [Fact]
-    public void J06_SeleccionarIntercambiarRellenarYRebotar()
+    public void SeleccionarIntercambiarRellenarYRebotar()
     {
         PartidaContraIA(7);
         SeleccionarGema seleccionar = GameObject.Find("Tablero").GetComponent<SeleccionarGema>();
@@ -146,7 +146,7 @@ public class TrabajosTests : PruebaJuego
     }
 
     [Fact]
-    public void J07_CadaIntercambioViajaComoPaqueteByElDelRivalSeRepite()
+    public void CadaIntercambioViajaComoPaqueteByElDelRivalSeRepite()
     {
         PartidaOnline(int.MinValue);
         Quaternion union = Tablero.ComprobarUnionesPosibles(Tablero.gemasTablero, 0);
@@ -164,7 +164,7 @@ public class TrabajosTests : PruebaJuego
     }
 
     [Fact]
-    public void J08_EfectosHastaVidaCeroDanLaVictoriaGuardanYDejanLaSala()
+    public void EfectosHastaVidaCeroDanLaVictoriaGuardanYDejanLaSala()
     {
         StringWriter registro = new StringWriter();
         PartidaOnline(int.MinValue);
@@ -188,7 +188,7 @@ public class TrabajosTests : PruebaJuego
     }
 
     [Fact]
-    public void J09_SinMovimientosElTableroSeBaraja()
+    public void SinMovimientosElTableroSeBaraja()
     {
         PartidaContraIA(7);
         GameObject gemaAntes = GameObject.Find("00");
@@ -211,7 +211,7 @@ public class TrabajosTests : PruebaJuego
     }
 
     [Fact]
-    public void J10_TeclaAtrasYSalirDejanLaSalaYElRivalQueSeVaPierde()
+    public void TeclaAtrasYSalirDejanLaSalaYElRivalQueSeVaPierde()
     {
         PartidaOnline(int.MinValue);
         Ejecutar("key escape");
@@ -230,7 +230,7 @@ public class TrabajosTests : PruebaJuego
     }
 
     [Fact]
-    public void J11_PausaEsperaDelBotonPanelURLYEscenaPorNombre()
+    public void PausaEsperaDelBotonPanelURLYEscenaPorNombre()
     {
         Arrancar();
         Ejecutar("click Opciones");
@@ -262,7 +262,7 @@ public class TrabajosTests : PruebaJuego
     }
 
     [Fact]
-    public void J12_LaTablaDeIdiomasSeLeeDelCSV()
+    public void LaTablaDeIdiomasSeLeeDelCSV()
     {
         Arrancar();
         string[,] textos = GameObject.Find("Idiomas").GetComponent<MultiLanguage>().mTextos;
@@ -274,7 +274,7 @@ public class TrabajosTests : PruebaJuego
     }
 
     [Fact]
-    public void J13_ElPanelSeAjustaAlAspectoDeLaPantalla()
+    public void ElPanelSeAjustaAlAspectoDeLaPantalla()
     {
         Screen.width = 1920;
         Screen.height = 1080;
@@ -286,7 +286,7 @@ public class TrabajosTests : PruebaJuego
     }
 
     [Fact]
-    public void J14_ElRegistroDeMensajesGuardaUnos400Caracteres()
+    public void ElRegistroDeMensajesGuardaUnos400Caracteres()
     {
         Arrancar();
         for (int i = 0; i < 100; i++)
@@ -299,7 +299,7 @@ public class TrabajosTests : PruebaJuego
     }
 
     [Fact]
-    public void J15_UnPuntoDelMundoSeLlevaAlCanvas()
+    public void UnPuntoDelMundoSeLlevaAlCanvas()
     {
         PartidaContraIA(7);
         Canvas canvas = GameObject.Find("Canvas Propio").GetComponent<Canvas>();
@@ -312,7 +312,7 @@ public class TrabajosTests : PruebaJuego
     }
 
     [Fact]
-    public void J16_SoloLaInvitacionConAutoAceptarEntraEnLaSala()
+    public void SoloLaInvitacionConAutoAceptarEntraEnLaSala()
     {
         Arrancar();
         rival = new Rival();
